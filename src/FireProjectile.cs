@@ -64,7 +64,7 @@ public class FireProjectile : MonoBehaviour
         {
             SemiSingleton<PopUpEffectManager>.Instance.PopUpParticleSystem(PopUpEffectManager.PS_BALLGHOST_EXPLOSION, this.gameObject.transform.position);
         }
-        else if (type == TypeProjectile.Normal)
+        else if (type == TypeProjectile.Canon)
         {
             SemiSingleton<PopUpEffectManager>.Instance.PopUpParticleSystem(PopUpEffectManager.PS_BALL_EXPLOSION, this.gameObject.transform.position);
         }

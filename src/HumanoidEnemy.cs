@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using TMPro;
-using ProgressBar;
 
 /// <summary>
 /// Shared ground enemy brain: Idle, Move and Attack states with sprite-array animation, ledge and

@@ -217,7 +217,7 @@ public class InGameBossUI : SemiSingleton<InGameBossUI>
         btSpellEquiped.transform.GetChild(1).GetComponent<Image>().sprite = SemiSingleton<InventoryManager>.Instance.equippedSpell.iconShorcut;
         if(SemiSingleton<InventoryManager>.Instance.GetGhosfireActive())
         {
-            if(SemiSingleton<InventoryManager>.Instance.equippedSpell.type == PowerType.FireBall)
+            if(SemiSingleton<InventoryManager>.Instance.equippedSpell.type == PowerType.Fireball)
             {
                 Spell_FireBall power = ((Spell_FireBall) SemiSingleton<InventoryManager>.Instance.equippedSpell);
                 btSpellEquiped.transform.GetChild(1).GetComponent<Image>().sprite = power.ghostIconShortcut;

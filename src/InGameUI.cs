@@ -469,7 +469,7 @@ public class InGameUI : SemiSingleton<InGameUI>
 
         if (SemiSingleton<InventoryManager>.Instance.GetGhosfireActive())
         {
-            if (SemiSingleton<InventoryManager>.Instance.equippedSpell.type == PowerType.FireBall)
+            if (SemiSingleton<InventoryManager>.Instance.equippedSpell.type == PowerType.Fireball)
             {
                 Spell_FireBall spellFireball = (Spell_FireBall)SemiSingleton<InventoryManager>.Instance.equippedSpell;
                 btSpellEquiped.transform.GetChild(1).GetComponent<Image>().sprite = spellFireball.ghostIconShortcut;

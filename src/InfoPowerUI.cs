@@ -35,7 +35,7 @@ public class InfoPowerUI : MonoBehaviour
         // the power type matching the concrete class.
         if (SemiSingleton<InventoryManager>.Instance.GetGhosfireActive())
         {
-            if (spell.type == PowerType.FireBall)
+            if (spell.type == PowerType.Fireball)
             {
                 Spell_FireBall spellFireball = (Spell_FireBall)spell;
                 imgIcon.overrideSprite = spellFireball.ghostIcon;

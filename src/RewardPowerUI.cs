@@ -31,7 +31,7 @@ public class RewardPowerUI : MonoBehaviour
 		if (SemiSingleton<InventoryManager>.Instance.GetGhosfireActive())
 		{
 			// The casts rely on these type values always belonging to the matching subclasses.
-			if(power.type == PowerType.FireBall)
+			if(power.type == PowerType.Fireball)
             {
 				Spell_FireBall tempGhost = (Spell_FireBall)power;
 

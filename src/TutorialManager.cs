@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using BitBenderGames;
-using HireHeroes;
 using TMPro;
 using UnityEngine.UI;
 using UnityEngine.Analytics;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using BitBenderGames;
-using HireHeroes;
 using TMPro;
 using UnityEngine.UI;
 

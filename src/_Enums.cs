@@ -122,8 +122,7 @@ public enum SwipeDirection { None = 0x0000, Left = 0x0001, Right = 0x0002, Up = 
 public enum TutorialType { Main, Camp, InGame, SecondSpell, SelectPower }
 public enum MissionInfo { None, Knight, RetardKnight, Archer, Spearman, Zombie, Canon};
 
-public enum StatueType {Arkanis, Sdruvie, Ghalandar, Valquiria, Arcode, Razor}
-public enum ShootType{ Normal, Ghost }
+public enum ShootType{ Canon, Ghost }
 public enum TalentType {Vampirism, DarkSacrifice}
 public enum TalentValueColor {Red, Green, Yellow}
 public enum Operation {LessThan, Equal, GreaterThan}
@@ -131,7 +130,7 @@ public enum AttackType {MouthFireBall, LeftSmash, RightSmash, LeftGroundFire, Ri
 public enum AttackPhase {Prepare, Wait, Attack}
 public enum AttackSource {LeftHand, RightHand, BothHands, Mouth}
 
-public enum Hand {Left, Right}
+public enum Hand {LEFT, RIGHT}
 public enum MissionPanelLocation {MainMenu, Game}
 public enum RewardType {Coins, Gems}
 /// <summary>
@@ -140,3 +139,4 @@ public enum RewardType {Coins, Gems}
 /// </summary>
 public enum StatType {Life = 0, Mana = 1, Resistance = 2, SpellPower = 3, AttackDamage = 4, AttackSpeed = 5, CriticalChance = 6, CriticalDamage = 7, GoldEarnings = 8, PotionsUpgrade = 9, InvulnerabilityTime = 10, SpellCost = 11, EntryCost = 12, ResurrectionChance = 13, DropChance = 14, MovementSpeed = 15}
 public enum AchievementType { Incremental, Numerical, Boolean };
+public enum PrestigeDifficulty {BRONZE = 1, SILVER, GOLD, DIAMOND, INFERNAL}
