@@ -78,7 +78,7 @@ public class EpicPotion : MonoBehaviour
         _actualUses--;
 
         SemiSingleton<StatsManager>.Instance.AddEpicPotionsUsed();
-        Singleton<SaveManager>.Instance.saveData.EpicPotions++;
+        Singleton<SaveManager>.Instance.saveData.EpicPotions--;
         Singleton<SaveManager>.Instance.SaveLocal();
         ReloadSlider();
     }

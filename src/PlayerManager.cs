@@ -579,12 +579,11 @@ public class PlayerManager : SemiSingleton<PlayerManager>
                 else
                 {
                     // Between the thresholds the coin count scales linearly from min to max.
-                    // Example: coins 2..10 over damage 20..100 at damage 60 gives ceil(40 × 0.1) =
-                    // 4. The result is relative to minDamageToSpawn and does not add
-                    // minCoinsToSpawn.
+                    // Example: coins 2..10 over damage 20..100 at damage 60 gives 2 + ceil(40 × 0.1)
+                    // = 6.
                     float aux = sangreal.maxCoinsToSpawn - sangreal.minCoinsToSpawn;
                     aux /= sangreal.maxDamageToSpawn - sangreal.minDamageToSpawn;
-                    oro = Mathf.CeilToInt((damage - sangreal.minDamageToSpawn) * aux);
+                    oro = sangreal.minCoinsToSpawn + Mathf.CeilToInt((damage - sangreal.minDamageToSpawn) * aux);
                 }
 
                 Vector3 posSpawn = new Vector3(transform.position.x, transform.position.y + SemiSingleton<InventoryManager>.Instance.GetSangreal().heightToSpawn, 0f);

@@ -32,13 +32,15 @@ public class SaveManager : Singleton<SaveManager>
         else
         {
             saveData = new SaveData();
-            Debug.Log("No save found, a new one begins");
+            Debug.Log("No save found, a new one is created");
         }
 
         for (int i = 0; i < _onLoadList.Count; i++)
         {
             _onLoadList[i]();
         }
+
+        if (!File.Exists(SavePath)) SaveLocal();
 
         Singleton<Preloader>.Instance.SaveLoaded();
     }

@@ -27,6 +27,7 @@ public static class BootScene
         GameManager gameManager = managers.AddComponent<GameManager>();
         gameManager.defaultControls = Resources.Load<Controls>("Controls");
         managers.AddComponent<AchievementManager>();
+        managers.AddComponent<MissionManager>().missionPool = Resources.Load<MissionPool>("GameData/Missions/MissionPool");
         managers.AddComponent<SocialManager>();
         managers.AddComponent<IAPManager>();
 

@@ -11,5 +11,8 @@ public static class Program
         EngineLoop.Reset();
         BootScene.Build();
         EngineLoop.Run(seconds);
+        GameManager game = Object.FindObjectOfType<GameManager>();
+        Debug.Log("Stopped at " + Time.realtimeSinceStartup.ToString("0.0", CultureInfo.InvariantCulture) + " s: active scene "
+            + UnityEngine.SceneManagement.SceneManager.active.name + ", GameManager state " + (game ? game.GetState().ToString() : "none"));
     }
 }

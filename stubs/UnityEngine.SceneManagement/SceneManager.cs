@@ -88,6 +88,7 @@ namespace UnityEngine.SceneManagement
         static AsyncOperation Queue(string sceneName, LoadSceneMode mode)
         {
             var op = new AsyncOperation();
+            Debug.Log("Scene load started: " + sceneName + " (" + mode + ")");
             pending.Add(new KeyValuePair<AsyncOperation, string>(op, sceneName));
             modes[op] = mode;
             return op;

@@ -80,6 +80,7 @@ namespace UnityEngine
                 return transform;
             }
             var c = (Component)Activator.CreateInstance(type, true);
+            if (c is MonoBehaviour) Cloner.FillDefaults(c);
             c.gameObject = this;
             components.Add(c);
             if (c is MonoBehaviour mb) EngineLoop.Track(mb);

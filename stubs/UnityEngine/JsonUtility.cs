@@ -30,22 +30,15 @@ namespace UnityEngine
         static void UnityFields(JsonTypeInfo info)
         {
             if (info.Kind != JsonTypeInfoKind.Object) return;
+            info.CreateObject = () => Cloner.NewInstance(info.Type);
             info.Properties.Clear();
             foreach (FieldInfo field in Cloner.Serialized(info.Type))
             {
                 JsonPropertyInfo property = info.CreateJsonPropertyInfo(field.FieldType, field.Name);
-                property.Get = owner => field.GetValue(owner) ?? EmptyValue(field.FieldType);
+                property.Get = owner => field.GetValue(owner) ?? Cloner.EmptyValue(field.FieldType);
                 property.Set = (owner, value) => field.SetValue(owner, value);
                 info.Properties.Add(property);
             }
-        }
-
-        static object EmptyValue(Type type)
-        {
-            if (type == typeof(string)) return string.Empty;
-            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
-            if (typeof(Object).IsAssignableFrom(type)) return null;
-            return Activator.CreateInstance(type, true);
         }
 
         public static T FromJson<T>(string json)

@@ -182,6 +182,39 @@ namespace UnityEngine
             return t.IsDefined(typeof(SerializableAttribute), false) || (t.IsValueType && t.Namespace == "UnityEngine");
         }
 
+        /// Unity's serializer leaves no serialized field null: strings are empty, arrays and lists
+        /// empty, serializable classes built; only references to other objects stay null.
+        internal static void FillDefaults(object target, int depth = 0)
+        {
+            if (depth > 7) return;
+            foreach (FieldInfo f in Serialized(target.GetType()))
+            {
+                if (f.FieldType.IsValueType || f.GetValue(target) != null) continue;
+                object value = EmptyValue(f.FieldType);
+                if (value == null) continue;
+                if (!(value is string) && !(value is IList)) FillDefaults(value, depth + 1);
+                f.SetValue(target, value);
+            }
+        }
+
+        internal static object EmptyValue(Type type)
+        {
+            if (type == typeof(string)) return string.Empty;
+            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+            if (typeof(Object).IsAssignableFrom(type) || type.IsAbstract) return null;
+            return NewInstance(type);
+        }
+
+        /// As Unity builds a serialized object: by its parameterless constructor, or without one.
+        internal static object NewInstance(Type type)
+        {
+            if (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null)
+            {
+                return Activator.CreateInstance(type, true);
+            }
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+        }
+
         static object CloneValue(object v, Dictionary<Object, Object> map)
         {
             if (v == null || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
@@ -199,7 +232,7 @@ namespace UnityEngine
                 return copy;
             }
             if (v.GetType().Namespace == "UnityEngine") return v;
-            object result = Activator.CreateInstance(v.GetType(), true);
+            object result = NewInstance(v.GetType());
             CopyFields(v, result, map);
             return result;
         }

@@ -24,6 +24,7 @@ namespace UnityEngine
         internal static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            Cloner.FillDefaults(so);
             so.name = string.Empty;
             return so;
         }

@@ -40,6 +40,14 @@ public abstract class GameTest : IDisposable
         throw new MissingFieldException(target.GetType().Name, field);
     }
 
+    /// The program's boot (start/): the save is read or created, the managers wake and 01_MainMenu
+    /// is the active scene. Objects made before it are gone with the boot scene.
+    protected static void Boot()
+    {
+        BootScene.Build();
+        EngineLoop.Run(2f);
+    }
+
     /// A scene object with the given component, as a scene would hold it.
     protected static T Make<T>(string name = null) where T : Component
     {
