@@ -211,6 +211,8 @@ public class AudioManager : Singleton<AudioManager> {
     public void ResumeSong(bool withFade = true) {
         if (!_listenerMusic.isPlaying) {
             EndResumeSong();
+            // StopSong faded the volume to 0, so the song fades back in to its level.
+            LeanTween.value(gameObject, UpdateVolume, 0f, _listenerMusic.clip == gameSong ? gameMusicVolume : menuMusicVolume, 1f);
         }
     }
 

@@ -10,6 +10,13 @@ public class Chest : Activable
 
     private int _hits;
 
+    // The pool hands the same chest object to other rooms: each spawn starts closed and unhit.
+    private void OnEnable()
+    {
+        isDeath = false;
+        _hits = 0;
+    }
+
     public override bool CollidedWithSword(int damage, int directionOfPlayer, bool critical)
     {
         if (isDeath) return false;

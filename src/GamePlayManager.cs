@@ -54,11 +54,10 @@ public class GamePlayManager : SemiSingleton<GamePlayManager>
         if (_saveManager.saveData.HasPlayTutorial)
         {
             // The entry cost applies only when a run starts fresh at stage 1, level 1. entryCost
-            // is added as a fraction of gold, so a negative value charges gold, and the total is
-            // clamped at 0.
+            // is the fraction of gold charged, rounded up, and the total is clamped at 0.
             if ((_numStage == 1 && _numLvl == 1) && !_player.inTesting)
             {
-                _saveManager.saveData.Gold += (Mathf.CeilToInt(_saveManager.saveData.Gold * PlayerManager.Instance.statsTemp.entryCost));
+                _saveManager.saveData.Gold -= (Mathf.CeilToInt(_saveManager.saveData.Gold * PlayerManager.Instance.statsTemp.entryCost));
                 if (_saveManager.saveData.Gold < 0) _saveManager.saveData.Gold = 0;
 
                 StatsManager.Instance.AddDungeonKeysBought();
@@ -236,10 +235,10 @@ public class GamePlayManager : SemiSingleton<GamePlayManager>
         AudioManager.Instance.StopSong();
         GameManager.Instance.SetState(State.LevelCompleted);
         InGameBossUI.Instance.cnvGame.SetActive(false);
-        // The boss gold is added to the run gold, then all of it is banked. NumNewGames and
-        // Prestige each rise by one, which raises the drop multipliers in the next cycle.
+        // The boss gold is added to the run gold, which SaveRun banks when the run stats open.
+        // NumNewGames and Prestige each rise by one, which raises the drop multipliers in the next
+        // cycle.
         PlayerManager.Instance.AddGold(goldForKillBoss, false);
-        _saveManager.saveData.Gold += PlayerManager.Instance.GetNGold();
         _saveManager.saveData.Gems += gemsForKillBoss;
         _saveManager.saveData.NumNewGames++;
         _saveManager.saveData.Prestige++;

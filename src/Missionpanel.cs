@@ -79,10 +79,6 @@ public class MissionPanel : MonoBehaviour {
 			LeanTween.scale(this.gameObject, new Vector3(1, 1, 1), 0.3f).setEaseOutBack().setIgnoreTimeScale(true);
 
 			return;
-		} else {
-			// Picks the replacement mission ahead of time so a swap after the ad uses an id not
-			// among the current three.
-			nextMission = Singleton<MissionManager>.Instance.GetNextRandomMission();
 		}
 		
 		if (textRemaining != null)
@@ -411,6 +407,9 @@ public class MissionPanel : MonoBehaviour {
 	public void WatchAddForReload(int mission)
 	{
 		missionToReload = mission;
+		// Picks the replacement mission before the ad, so the swap uses an id not among the
+		// current three.
+		nextMission = Singleton<MissionManager>.Instance.GetNextRandomMission();
 		// Owners of VisionaryItemBought swap without watching an ad.
 		if (Singleton<SaveManager>.Instance.saveData.VisionaryItemBought)
 			WatchAddForReload_OK();

@@ -58,7 +58,10 @@ public class TutorialManager : MonoBehaviour
 
     void OnEnable()
     {
-        
+        // The current page is shown whenever the tutorial is: its first page when it opens (the
+        // InGame one waits for its fade), and the hero step when OnHeroDone brings it back.
+        if (type != TutorialType.InGame || _fadeFinish)
+            UpdateTutorial();
     }
 
     void OnFadeFinish()

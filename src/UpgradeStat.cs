@@ -37,14 +37,14 @@ public class UpgradeStat : MonoBehaviour
 
     public void OnUpgradeCoins()
     {
-        Singleton<SaveManager>.Instance.saveData.Gold += statData.GetActualCost();
+        Singleton<SaveManager>.Instance.saveData.Gold -= statData.GetActualCost();
         Upgrade();
 
     }
 
     public void OnUpgradeGems()
     {
-        Singleton<SaveManager>.Instance.saveData.Gems += statData.GetActualGemsCost();
+        Singleton<SaveManager>.Instance.saveData.Gems -= statData.GetActualGemsCost();
         Upgrade();
     }
 

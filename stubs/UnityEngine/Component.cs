@@ -20,6 +20,8 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 
+        public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
+
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
