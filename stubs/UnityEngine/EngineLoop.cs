@@ -1,7 +1,7 @@
 // Stand-in for Unity's player loop (UnityEngine): not part of Unity's API. The host (start/) and the
 // tests drive the frames with Step/Run and begin each test with Reset. It finds the messages (Awake,
-// OnEnable, Start, Update, ...) by name on the most derived type at any visibility, runs coroutines and
-// Invoke, and destroys objects at the end of the frame.
+// OnEnable, Start, Update, OnGUI once a frame, ...) by name on the most derived type at any
+// visibility, runs coroutines and Invoke, and destroys objects at the end of the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -93,6 +93,7 @@ namespace UnityEngine
             RunInvokes();
             Updated?.Invoke();
             Broadcast("LateUpdate", true);
+            Broadcast("OnGUI", true);
             RunCoroutines(true);
             while (toDestroy.Count > 0)
             {

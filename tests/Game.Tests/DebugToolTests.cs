@@ -83,11 +83,7 @@ public class DebugToolTests : GameTest
     public void ShowFPSShowsTheFrameRateOfTheLastFrames()
     {
         ShowFPS fps = Make<ShowFPS>();
-        for (int i = 0; i < 120; i++)
-        {
-            EngineLoop.Step();
-            EngineLoop.Send(fps.gameObject, "OnGUI");
-        }
+        EngineLoop.Run(2f);
         Assert.Equal(60f, float.Parse(Get<string>(fps, "text")), 0);
         NoExceptions();
     }
