@@ -54,6 +54,7 @@ namespace UnityEngine
             quitRequested = quitSent = false;
             fixedTime = 0;
             Time.Reset();
+            Application.targetFrameRate = -1;
             Input.Reset();
             Random.Reset(0);
             SceneManager.Reset();

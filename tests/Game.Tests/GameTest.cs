@@ -18,6 +18,8 @@ public abstract class GameTest : IDisposable
         // IAPManager keeps its store controller in statics, as a process would across scenes.
         SetStatic(typeof(IAPManager), "m_StoreController", null);
         SetStatic(typeof(IAPManager), "m_StoreExtensionProvider", null);
+        // EventManager's events are static: the subscribers of an earlier test's scene go with it.
+        foreach (string e in new[] { "UpdateStatsDelegate", "UpdateGoldDelegate", "UpdateSPDelegate" }) SetStatic(typeof(EventManager), e, null);
     }
 
     public virtual void Dispose()

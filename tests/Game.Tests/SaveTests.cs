@@ -95,7 +95,6 @@ public class SaveTests : SettingsSaveTest
     public void SaveCloudSavesLocallyAndToTheCloudOnlyWhenSignedIn()
     {
         Dictionary<string, byte[]> cloud = Get<Dictionary<string, byte[]>>(PlayGamesPlatform.Instance.SavedGame, "files");
-        cloud.Clear();
         SaveManager save = Make<SaveManager>();
         save.saveData.Gold = 42;
 

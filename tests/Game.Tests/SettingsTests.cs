@@ -83,7 +83,6 @@ public class SettingsTests : SettingsSaveTest
         Assert.True(saved.BatterySaverOn);
 
         // A new process starts at the platform's frame rate; the load applies the saved options.
-        Application.targetFrameRate = -1;
         EngineLoop.Reset();
         Boot();
         Assert.Equal(30, Application.targetFrameRate);

@@ -1,5 +1,5 @@
 // Stand-in for Play Games' saved games (GooglePlayGames.BasicApi.SavedGame): the cloud save that
-// SaveManager writes, kept in memory by file name while the program runs.
+// SaveManager writes, kept in memory by file name until the engine is reset.
 using System.Collections.Generic;
 
 namespace GooglePlayGames.BasicApi.SavedGame
@@ -38,6 +38,11 @@ namespace GooglePlayGames.BasicApi.SavedGame
     class CloudSaves : ISavedGameClient
     {
         internal readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+
+        internal CloudSaves()
+        {
+            UnityEngine.EngineLoop.Resetting += files.Clear;
+        }
 
         class Metadata : ISavedGameMetadata
         {
