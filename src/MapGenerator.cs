@@ -358,11 +358,7 @@ public class MapGenerator : SemiSingleton<MapGenerator>
 
         InitRoomGeneration();
 
-        bool isFilled = SearchSpecificRooms();
-        if (isFilled)
-        {
-            TryPlaceSpecificRoom();
-        }
+        RoomGeneration();
     }
 
     void GenerateFinalRoom()
