@@ -42,7 +42,7 @@ public class InfoUpgradeUI : MonoBehaviour
         // "unlock"), and in progress as level/max, for example "2/5".
         if (statData.GetActualLevel() == statData.maxLevels)
         {
-            GetComponentInChildren<RewardAnimation>(true).SetShowParticles(true);
+            GetComponentInChildren<RewardAnimation>().SetShowParticles(true);
             txtLevel.text = Singleton<LocalizationManager>.Instance.GetLocalizedValue("max");
             imgFrame.color = new Color(246f/255f, 208f/255f, 86f/255f);
             imgIcon.color = new Color(1, 1, 1);
@@ -52,7 +52,7 @@ public class InfoUpgradeUI : MonoBehaviour
         }
         else
         {
-            GetComponentInChildren<RewardAnimation>(true).SetShowParticles(false);
+            GetComponentInChildren<RewardAnimation>().SetShowParticles(false);
             imgFrame.color = new Color(1, 1, 1);
             imgIcon.color = new Color(1, 1, 1);
             imgIcon.overrideSprite = statData.iconColor;

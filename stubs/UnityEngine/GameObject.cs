@@ -131,6 +131,8 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
+            // The object itself is searched whatever its active state; includeInactive is for its children.
+            foreach (Component c in components) if (c is T own) return own;
             T[] all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
         }

@@ -52,7 +52,7 @@ public class UpgradeTests : MenuSceneTest
             foreach (Button bt in new[] { upgrades.btUpgradeCoins, upgrades.btUpgradeGems })
                 Child<TextMeshProUGUI>(Child<Image>(bt.transform).transform);
             upgrades.infoUI = Wire(m.cnvInfoUpgrade.AddComponent<InfoUpgradeUI>());
-            Wire(Child<RewardAnimation>(m.cnvInfoUpgrade.transform));
+            Wire(m.cnvInfoUpgrade.AddComponent<RewardAnimation>());
             upgrades.infoUI.scrollBar = m.cnvRewardTitle.GetComponent<RewardTitleUI>().scrollBar;
         });
         menu.OpenUpgrades();
@@ -128,8 +128,10 @@ public class UpgradeTests : MenuSceneTest
         UpgradeStat[] buttons = OpenUpgrades(110, 0, life);
 
         buttons[0].OnClick();
+        Assert.False(menu.cnvInfoUpgrade.GetComponent<RewardAnimation>().showParticles);
         upgrades.btUpgradeCoins.onClick.Invoke();
         Assert.True(menu.cnvInfoUpgrade.activeSelf);
+        Assert.True(menu.cnvInfoUpgrade.GetComponent<RewardAnimation>().showParticles);
         Assert.True(upgrades.pnlMaximum.activeSelf && !upgrades.pnlUpgradeButtons.activeSelf);
         Assert.Equal("110", upgrades.txtMaxLevel.text);
         Assert.Equal("MAX", buttons[0].text.text);
