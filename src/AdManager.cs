@@ -461,16 +461,18 @@ public class AdManager : Singleton<AdManager>
     {
         print("HandleInterstitialFailedToLoad event received with message: "+args.Message);
 
-        if(_waitingForInterstitial)
+        bool wasWaiting = _waitingForInterstitial;
+        if(wasWaiting)
         StartCoroutine(ShowGeneralError());
 
         _waitingForInterstitial = false;
         _interstitialRequested = false;
 
-        if(callBack_InterstitialClosedFAIL!=null)
+        if(wasWaiting && callBack_InterstitialClosedFAIL!=null)
           callBack_InterstitialClosedFAIL();
 
-        AudioManager.Instance.MuteAllSoundsAndMusic(false);
+        if (wasWaiting)
+            AudioManager.Instance.MuteAllSoundsAndMusic(false);
         cnvLoading.SetActive(false);
 
         CheckConection(GotInternetResponse);
@@ -518,19 +520,21 @@ public class AdManager : Singleton<AdManager>
     {
         print("HandleRewardBasedVideoFailedToLoad event received with message: " + args.Message);
 
-        if(_waitingForRewarded)
+        bool wasWaiting = _waitingForRewarded;
+        if(wasWaiting)
         StartCoroutine(ShowGeneralError());
 
         _waitingForRewarded = false;
         _rewardedRequested = false;
         _rewardedIsFinished = false;
 
-        if (callBack_RewardedClosedFAIL != null)
+        if (wasWaiting && callBack_RewardedClosedFAIL != null)
             callBack_RewardedClosedFAIL();
 
         cnvLoading.SetActive(false);
 
-        AudioManager.Instance.MuteAllSoundsAndMusic(false);
+        if (wasWaiting)
+            AudioManager.Instance.MuteAllSoundsAndMusic(false);
         CheckConection(GotInternetResponse);
     }
 
