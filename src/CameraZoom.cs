@@ -162,6 +162,8 @@ public class CameraZoom : MonoBehaviour
 	IEnumerator Zomming(Vector3 posEnd, float zoomEnd, float time)
 	{
 		float elapsedTime = 0f;
+		Vector3 posStart = _camera.transform.position;
+		posEnd.z = posStart.z;
 		// Speed is worked out from the current size; a time of 0 divides by zero.
 		float speed = (zoomEnd - _camera.orthographicSize) / time;
 		
@@ -173,11 +175,13 @@ public class CameraZoom : MonoBehaviour
 			elapsedTime += Time.deltaTime;
 			// Scaled time: this zoom slows with timeScale and stops at 0.
 			_camera.orthographicSize = _camera.orthographicSize + (speed * Time.deltaTime);
+			_camera.transform.position = Vector3.Lerp(posStart, posEnd, elapsedTime / time);
 			yield return 0;
 		}
 		
 		// Snaps to zoomEnd to remove the overshoot of the last frame.
 		_camera.orthographicSize = zoomEnd;
+		_camera.transform.position = posEnd;
 		gameObject.GetComponent<CameraController>().isActive = true;
 	}
 }
