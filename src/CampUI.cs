@@ -274,7 +274,7 @@ public class CampUI : MonoBehaviour
         chestsMedalsTexts[0].text = "" + SaveManager.Instance.saveData.globalStats.ChestsBronzeMedals;
         chestsMedalsTexts[1].text = "" + SaveManager.Instance.saveData.globalStats.ChestsSilverMedals;
         chestsMedalsTexts[2].text = "" + SaveManager.Instance.saveData.globalStats.ChestsGoldMedals;
-        destrucMedalsTexts[0].text = "" + SaveManager.Instance.saveData.globalStats.DestrucGoldMedals;
+        destrucMedalsTexts[0].text = "" + SaveManager.Instance.saveData.globalStats.DestrucBronzeMedals;
         destrucMedalsTexts[1].text = "" + SaveManager.Instance.saveData.globalStats.DestrucSilverMedals;
         destrucMedalsTexts[2].text = "" + SaveManager.Instance.saveData.globalStats.DestrucGoldMedals;
 
