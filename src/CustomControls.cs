@@ -57,8 +57,8 @@ public class CustomControls : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 		if (temporal != null && temporal.scale != 0f)
 			SetControlsData(temporal);
 
-		// temporal is dereferenced here with no null check, unlike the line above.
-		if (!temporal.hasDownButton)
+		// Without saved data the down button stays on, as in new data.
+		if (temporal != null && !temporal.hasDownButton)
 		{
 			// Child 3 is the down button in the hierarchy order.
 			transform.GetChild(3).gameObject.SetActive(false);
