@@ -57,7 +57,7 @@ public class DungeonKeyUI : MonoBehaviour
         txtPercentage.text = "" + SaveManager.Instance.saveData.statsPermanents.entryCost * 100 + "%";
         textElement.GetComponent<TextMeshProUGUI>().text = "" + LocalizationManager.Instance.GetLocalizedValue("will_lose") + txtPercentage.text + LocalizationManager.Instance.GetLocalizedValue("of_unspent");
 
-        if (SaveManager.Instance.saveData.Prestige > 0)
+        if (SaveManager.Instance.saveData.Prestige > 0 && pnlPrestige != null)
         {
             pnlPrestige.gameObject.SetActive(true);
             // Prestige 1 to 4 index their own sprite; 5 and above all share sprite 5 with a larger
