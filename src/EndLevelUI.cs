@@ -204,6 +204,7 @@ public class EndLevelUI : MonoBehaviour {
         txtRoomsValue.text = "" + _stats.GetLevelRoomsExplored() + "/" + _stats.GetLevelRoomsAvailable();
         txtChestsValue.text = "" + _stats.GetLevelChestsOpened() + "/" + _stats.GetLevelChestsFound();
         txtDestrucValue.text = "" + _stats.GetLevelDestructibleKilled() + "/" + _stats.GetLevelDestructibleFound();
+        UpdateGoldValue(SemiSingleton<PlayerManager>.Instance.GetNGold());
 
         imgMedalTime.transform.localScale = Vector3.one;
         imgMedalEnemies.transform.localScale = Vector3.one;
