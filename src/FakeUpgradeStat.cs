@@ -50,8 +50,8 @@ public class FakeUpgradeStat : MonoBehaviour
 
     public void OnUpgradeGems()
     {
-        statData.Upgrade();
         SaveManager.Instance.saveData.Gems += statData.GetActualGemsCost();
+        statData.FakeUpgrade();
 
         _upgradesUI.UpgradeStat(statData);
         _upgradesUI.FillUpgradePanelInfo(statData, OnUpgradeCoins, OnUpgradeGems, true);
