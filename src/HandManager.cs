@@ -571,8 +571,8 @@ public class HandManager : EnemyManager
         }
         else
         {
-            // After casting the hand waits for timeAfterCrushing before the fire is launched.
-            if (_currentTime > timeAfterCrushing)
+            // After casting the hand waits for timeWaitingAfterCast before the fire is launched.
+            if (_currentTime > timeWaitingAfterCast)
             {
                 EndInvokeBigFire();
             }
