@@ -120,9 +120,8 @@ public class InGameBossUI : SemiSingleton<InGameBossUI>
     public void SureToGoMenu()
     {
         // The flag makes OpenMenu record the stats of the unfinished run.
-        _comingFromPause = true;
         cnvcnvGenericWindow.SetActive(true);
-        cnvcnvGenericWindow.GetComponent<ModalWindowUI>().OpenWindow(OpenMenu, null);
+        cnvcnvGenericWindow.GetComponent<ModalWindowUI>().OpenWindow(() => { _comingFromPause = true; OpenMenu(); }, null);
     }
 
     public void OpenMenu()
