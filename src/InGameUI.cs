@@ -222,13 +222,15 @@ public class InGameUI : SemiSingleton<InGameUI>
     }
 
     /// <summary>
-    /// Discarding goes straight to saving and leaves the double-pick flags as they are.
+    /// Discarding goes straight to saving and resets the double-pick flags.
     /// </summary>
     public void DiscardReward()
     {
         cnvRewardPower.SetActive(false);
         cnvSelectPower.SetActive(false);
         OpenSaveGame();
+        _doublePowerDone = false;
+        _firstSelectPowerDone = false;
     }
 
     /// <summary>
