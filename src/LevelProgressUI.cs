@@ -50,7 +50,7 @@ public class LevelProgressUI : MonoBehaviour
             txtLevel.text=""+Singleton<LocalizationManager>.Instance.GetLocalizedValue("level")+" "+stage+"-"+lvl;
             // Converts to a zero-based cell for the previous level, as the marker starts there and
             // the tween then moves it one step.
-            lvl=_level-2;
+            lvl=Mathf.Max(_level-2,0);
             // Cells 3 and 5 are swapped because the middle row runs right to left, so a plain
             // row/column split would put them at the wrong ends.
             if (lvl==3)
