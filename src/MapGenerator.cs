@@ -763,14 +763,14 @@ public class MapGenerator : SemiSingleton<MapGenerator>
                 }
                 else
                     map[currentDoor.pos.x][currentDoor.pos.y].doors[i] = DoorStates.ForforbiddenHaveDoor;
-
-                Color color = new Color(UnityEngine.Random.Range(0.0f, 1.0f), UnityEngine.Random.Range(0.0f, 1.0f), UnityEngine.Random.Range(0.0f, 1.0f));
-                map[currentDoor.pos.x][currentDoor.pos.y].used = true;
-                map[currentDoor.pos.x][currentDoor.pos.y].roomId = id;
-                map[currentDoor.pos.x][currentDoor.pos.y].color = color;
-                usedNodes.Add(map[currentDoor.pos.x][currentDoor.pos.y]);
-                id++;
             }
+
+            Color color = new Color(UnityEngine.Random.Range(0.0f, 1.0f), UnityEngine.Random.Range(0.0f, 1.0f), UnityEngine.Random.Range(0.0f, 1.0f));
+            map[currentDoor.pos.x][currentDoor.pos.y].used = true;
+            map[currentDoor.pos.x][currentDoor.pos.y].roomId = id;
+            map[currentDoor.pos.x][currentDoor.pos.y].color = color;
+            usedNodes.Add(map[currentDoor.pos.x][currentDoor.pos.y]);
+            id++;
 
             posibleDoors.Remove(currentDoor);
             GetNewDoor();
