@@ -218,7 +218,7 @@ public class MissionPanel : MonoBehaviour {
 
 	private void Update()
 	{
-		if (Input.GetKeyDown(KeyCode.Z))
+		if (Application.isEditor && Input.GetKeyDown(KeyCode.Z))
 		{
 			Singleton<MissionManager>.Instance.RefreshMissions();
 			LoadMission();

@@ -37,6 +37,8 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
+        public static bool isEditor { get { return false; } }
+
         public static int targetFrameRate { get; set; } = -1;
 
         public static string version { get { return "1.0"; } }
