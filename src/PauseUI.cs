@@ -132,8 +132,8 @@ public class PauseUI : MonoBehaviour
 
     public void AnimateClose()
     {
-        this.pnlPausa.transform.localScale = Vector3.zero;
-        this.pnlPausa.GetComponent<CanvasGroup>().alpha = 0;
+        this.pnlPausa.transform.localScale = Vector3.one;
+        this.pnlPausa.GetComponent<CanvasGroup>().alpha = 1;
         this.pnlPausa.SetActive(true);
         LeanTween.scale(this.pnlPausa, Vector3.zero, this.entryTime).setEase(entryEaseType).setIgnoreTimeScale(true);
         // The close sequence only finishes in this alpha callback, which hides the panel,
