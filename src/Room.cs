@@ -80,7 +80,7 @@ public class Room : MonoBehaviour
 	{
 		Direction myDir = Direction.Top;
 		// After a resize, every slot is null and gets created in the loop below.
-		if (doors.Length != newDoors.Length) 
+		if (doors.Length != (width * 2) + (height * 2)) 
 		{
 			doors = new DoorData[(width * 2) + (height * 2)];
 		}
