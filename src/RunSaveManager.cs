@@ -44,9 +44,11 @@ public class RunSaveManager : SemiSingleton<RunSaveManager>
     /// </summary>
     public void SaveRun()
     {
-        // SaveRun can be called before Start has run, so the SaveManager reference is fetched here
-        // if it is still missing.
+        // SaveRun can be called before Start has run, so the references are fetched here
+        // if they are still missing.
         if (_saveManager == null) _saveManager = Singleton<SaveManager>.Instance;
+        if (_player == null) _player = SemiSingleton<PlayerManager>.Instance;
+        if (_statsManager == null) _statsManager = SemiSingleton<StatsManager>.Instance;
 
         _saveManager.saveData.isRunSaved = true;
 
