@@ -117,12 +117,13 @@ public class RunStatsUI : MonoBehaviour {
 
 	/// <summary>
 	/// StopCoroutine with a fresh enumerator does not match running instances, so only the routine
-	/// stored in _lastRoutine is actually stopped by these calls. AnimatePlusScore routines started
-	/// with StartCoroutine keep running.
+	/// stored in _lastRoutine is actually stopped by these calls. StopAllCoroutines also stops
+	/// AnimatePlusScore routines started with StartCoroutine.
 	/// </summary>
 	public void CancelOpenAnimation() {
         StopCoroutine(AnimatePowersEntry());
         StopCoroutine(AnimateMedalsEntry());
+        StopAllCoroutines();
 
         if(_lastRoutine != null) {
             StopCoroutine(_lastRoutine);
@@ -196,6 +197,7 @@ public class RunStatsUI : MonoBehaviour {
 		txtTimeValue.text = string.Empty + hours.ToString("00") + ":" + minutes.ToString("00") + ":"  + seconds.ToString("00") + "<sprite=0>";
 		txtEnemiesValue.text = string.Empty + _stats.GetEnemiesKilled() + "/" + _stats.GetEnemiesFound();
 		txtFinalScoreValue.text = string.Empty + _score.CalculateFinalScore();
+		UpdateGoldValue(SemiSingleton<PlayerManager>.Instance.GetNGold());
 
         LevelMedal[] lMedals = _score.GetLevelMedals();
         for(int i = 0; i < imgsLevelMedal.Length; i++) {

@@ -69,6 +69,8 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.root == routine); }
 
+        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
+
         public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time); }
     }
 }
