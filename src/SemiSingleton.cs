@@ -49,7 +49,7 @@ public class SemiSingleton<T> : MonoBehaviour where T : MonoBehaviour
         {
             _instance = this as T; 
         }
-        else
+        else if (_instance != this)
         {
             Destroy(gameObject);
         }
