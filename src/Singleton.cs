@@ -46,7 +46,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     /// </summary>
     public virtual void Awake()
     {
-        if (_instance == null) //Si no hay ninguno asignado T queda asignado a esta instancia
+        if (_instance == null || _instance == this) //Si no hay ninguno asignado (o ya es esta) T queda asignado a esta instancia
         {
             _instance = this as T; //this porque va a cambiar la variable _instance la cual es estática y esta dentro de la clase Singleton genérica
             DontDestroyOnLoad(gameObject); //Cuando cargamos escena no te destruyas
