@@ -67,7 +67,7 @@ public class Spell : Power
                 realLifeCost = (int)(realLifeCost * _player.statsTemp.spellPowerCost);
             }
             // Only mana gates casting; life cost is computed but never checked here.
-            if (_player.GetMana() >= realManaCost)
+            if (_player.GetMana() >= GetRealManaCost())
             {
                 return true;
             }
