@@ -54,7 +54,11 @@ public class SpikeHidden : MonoBehaviour
 
         if (spriteReplacer)
         {
-            spritesAnimation = spriteReplacer.ChangeAnimation();
+            Sprite[] replacedSprites = spriteReplacer.ChangeAnimation();
+            if (replacedSprites != null)
+            {
+                spritesAnimation = replacedSprites;
+            }
         }
     }
 
