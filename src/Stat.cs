@@ -167,7 +167,7 @@ public class Stat : ScriptableObject
                 _saveManager.saveData.statsPermanents.criticalChance = initialStat;
                 break;
             case StatType.CriticalDamage:
-                _saveManager.saveData.statsPermanents.criticalDamage = (int)initialStat;
+                _saveManager.saveData.statsPermanents.criticalDamage = initialStat;
                 break;
             case StatType.GoldEarnings:
                 _saveManager.saveData.statsPermanents.goldEarnings = initialStat;
