@@ -526,7 +526,7 @@ public class StaticEnemy : EnemyManager
     public override Vector3 GetInfoVector()
     {
         if (usePrefabDefaultValues) return new Vector3(-1,-1,-1);
-        return new Vector3(initWaitingTime, reloadTime, (float)burstLenght);
+        return new Vector3(initWaitingTime, reloadTime, useBurst ? (float)burstLenght : 1f);
     }
 
 }
