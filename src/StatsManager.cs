@@ -832,10 +832,12 @@ public class StatsManager : SemiSingleton<StatsManager>
 	// Sets the time spent since the beginning of the playing time
 	public float SetTimeSinceRunStarted()
 	{
-		// This adds to time instead of assigning it, and timeInit does not move, so two calls
-		// count the same span twice; with timeInit 10, a clock at 40 and time 0 it gives 30, then
-		// 60 with the clock still at 40.
-		runStats.time += Singleton<GameManager>.Instance.GetPlayedTime() - runStats.timeInit;
+		// This adds to time instead of assigning it, and timeInit then moves to the clock reading,
+		// so each call adds only the span since the previous one; with timeInit 10, a clock at 40
+		// and time 0 it gives 30, then still 30 with the clock still at 40.
+		var playedTime = Singleton<GameManager>.Instance.GetPlayedTime();
+		runStats.time += playedTime - runStats.timeInit;
+		runStats.timeInit = playedTime;
 		return runStats.time;
 	}
 
