@@ -132,7 +132,7 @@ public class UIMenuManager : SemiSingleton<UIMenuManager>
             }
         }
 
-        if (Input.GetKeyDown(KeyCode.Alpha9))
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.Alpha9))
         {
             Singleton<Preloader>.Instance.LoadSceneNow("04_BossScene");
         }
@@ -527,6 +527,7 @@ public class UIMenuManager : SemiSingleton<UIMenuManager>
                 OpenMain();
                 break;
             case MenuState.Language:
+                pnlLanguage.SetActive(false);
                 OpenOptions();
                 break;
             case MenuState.EditControls:
