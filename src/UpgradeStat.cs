@@ -72,6 +72,7 @@ public class UpgradeStat : MonoBehaviour
         }
         else if (statData.GetActualLevel() == statData.maxLevels)
         {
+            SemiSingleton<UIMenuManager>.Instance.cnvInfoUpgrade.GetComponent<InfoUpgradeUI>().FillData(statData);
             SemiSingleton<UIMenuManager>.Instance.OpenInfoUpgrade();
 
             if (_nextLvlindex > _prevLvlIndex)
