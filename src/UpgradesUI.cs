@@ -662,7 +662,7 @@ public class UpgradesUI : MonoBehaviour
             LeanTween.rotateX(statsButtons[i].text.gameObject, 0,
                               entryRotationTime).setEase(entryEaseType);
 
-            yield return new WaitForSeconds(entryScaleTime);
+            yield return new WaitForSeconds(Mathf.Max(entryScaleTime, entryRotationTime));
 
             // The button's tweens are cancelled before moving on to the next button, so at most
             // one button is ever tweening.
