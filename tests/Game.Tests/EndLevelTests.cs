@@ -70,6 +70,31 @@ public class EndLevelTests : GameTest
     }
 
     [Fact]
+    public void WithTheBookOfLegendsASecondPickDiscardedLeavesTheNextLevelBothPicks()
+    {
+        BuildRun(book: true);
+        ui.OpenSelectPower();
+        EngineLoop.Run(4f);
+        select.SelectPower(1);
+        select.AcquirePower();
+        ui.CloseReward();
+        EngineLoop.Run(4f);
+        // The second pick's cancel button.
+        select.CancelAndStartNewLvl();
+        Assert.True(ui.cnvSaveGame.activeSelf);
+
+        // The next level's pick: free again, and followed by a second one.
+        ui.OpenSelectPower();
+        EngineLoop.Run(4f);
+        Assert.True(select.btAcquire.activeSelf);
+        select.SelectPower(0);
+        select.AcquirePower();
+        ui.CloseReward();
+        Assert.True(ui.cnvSelectPower.activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
     public void DeathOffersTheReviveAdOnceThenTheEndScreenOpensRunStatsThatScoreAndBankTheRun()
     {
         BuildRun();
@@ -100,6 +125,25 @@ public class EndLevelTests : GameTest
         Assert.Equal(80, save.globalStats.ScoreRecord);
         Assert.Equal(40, save.Gold);
         Assert.Equal(1, save.globalStats.DieTimes);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void AThreeFingerSkipShowsTheWholeGoldOnTheLevelAndTheRunScreens()
+    {
+        BuildRun();
+        player.AddGold(250, false);
+        foreach (GameObject screen in new[] { ui.cnvEndLevel, ui.cnvRunStats })
+        {
+            screen.SetActive(true);
+            EngineLoop.Run(0.5f);
+            Input.SetTouches(new Touch(), new Touch(), new Touch());
+            EngineLoop.Step();
+            Input.SetTouches();
+            TextMeshProUGUI gold = screen == ui.cnvEndLevel ? screen.GetComponent<EndLevelUI>().txtGold : screen.GetComponent<RunStatsUI>().txtGold;
+            Assert.StartsWith("250", gold.text);
+            screen.SetActive(false);
+        }
         NoExceptions();
     }
 
@@ -273,9 +317,13 @@ public class EndLevelTests : GameTest
         boss.cnvVictory = Canvas<VictoryUI>(v => v.thropy = new[] { Child<Image>(v.transform).gameObject }).gameObject;
         boss.cnvRunStats = Canvas<RunStatsUI>(r => r.txtPlusScore = new[] { Child<Text>(r.transform) }).gameObject;
         Wire(boss);
+        ModalWindowUI window = Wire(boss.cnvcnvGenericWindow.AddComponent<ModalWindowUI>());
         GamePlayManager.Instance.isBoosLvl = true;
         EngineLoop.Step();
         player.AddGold(100, false);
+        // The pause's menu button, answered No.
+        boss.SureToGoMenu();
+        window.OpenNo();
 
         GamePlayManager.Instance.LevelBossCompleted();
         SaveData save = SaveManager.Instance.saveData;
@@ -291,6 +339,9 @@ public class EndLevelTests : GameTest
         Assert.True(boss.cnvRunStats.activeSelf);
         Assert.Equal(10100, save.Gold);
         Assert.Equal(1, save.globalStats.BossTrophies);
+        // The run stats' continue button: the run was banked once, when they opened.
+        boss.OpenMenu();
+        Assert.Equal(10100, save.globalStats.GoldCollected);
         NoExceptions();
     }
 

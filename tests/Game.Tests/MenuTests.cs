@@ -132,7 +132,7 @@ public class MenuTests : MenuSceneTest
         Assert.True(menu.pnlOptions.activeSelf && !menu.cnvCredits.activeSelf);
         menu.OpenLanguage();
         Press(KeyCode.Escape);
-        Assert.True(menu.pnlOptions.activeSelf && menu.menuState == MenuState.Options);
+        Assert.True(menu.pnlOptions.activeSelf && !menu.pnlLanguage.activeSelf && menu.menuState == MenuState.Options);
         Press(KeyCode.Escape);
         Assert.True(menu.cnvMainMenu.activeSelf && !menu.pnlOptions.activeSelf);
         menu.OpenControls();
@@ -181,9 +181,12 @@ public class MenuTests : MenuSceneTest
     {
         BootMenu();
         CampUI camp = menu.cnvCamp.GetComponent<CampUI>();
+        Save.globalStats.DestrucBronzeMedals = 2;
+        Save.globalStats.DestrucGoldMedals = 5;
         menu.OpenStores();
         menu.OpenCamp();
         EngineLoop.Step();
+        Assert.Equal("2", camp.destrucMedalsTexts[0].text);
         camp.OpenBack();
         Assert.True(menu.cnvStore.activeSelf && !menu.cnvCamp.activeSelf);
 

@@ -92,6 +92,13 @@ public class PlayerTests : DungeonScene
         // 10% of the 30 mana, ten seconds into the game.
         EngineLoop.Run(10f);
         Assert.Equal(19, player.GetMana());
+        // 15 mana pays the 14 that is charged, though not the spell's 20.
+        Input.SetKey(KeyCode.L, false);
+        player.SubstractMana(4);
+        EngineLoop.Step();
+        Input.SetKey(KeyCode.L, true);
+        EngineLoop.Run(0.5f);
+        Assert.Equal(1, player.GetMana());
         NoExceptions();
     }
 
