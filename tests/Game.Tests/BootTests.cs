@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// Job 1: the boot loads the save and opens the main menu.
+/// The boot loads the save and opens the main menu.
 public class BootTests : GameTest
 {
     string SaveFile { get { return Path.Combine(dataPath, "save.json"); } }

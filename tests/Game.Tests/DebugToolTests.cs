@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameParts;
 
-/// Job 22: the debug tools (tests build in Debug, where Debug.isDebugBuild is true).
+/// The debug tools (tests build in Debug, where Debug.isDebugBuild is true).
 public class DebugToolTests : GameTest
 {
     [Fact]

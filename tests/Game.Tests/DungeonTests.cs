@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// Jobs 13 and 14: entering the dungeon (entry cost, map generation, entry animation) and moving
+/// Entering the dungeon (entry cost, map generation, entry animation) and moving
 /// through its rooms (doors, minimap, camera).
 public class DungeonTests : DungeonScene
 {

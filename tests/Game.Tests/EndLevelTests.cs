@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameParts;
 
-/// Job 18: the end-of-level door, the power pick, death and revive, victory, run stats and score.
+/// The end-of-level door, the power pick, death and revive, victory, run stats and score.
 public class EndLevelTests : GameTest
 {
     PlayerManager player;

@@ -145,7 +145,7 @@ public abstract class LevelTest : GameTest
     }
 }
 
-/// Job 16: enemies take the sword's damage and die, counting stats and missions; the boss's phases
+/// Enemies take the sword's damage and die, counting stats and missions; the boss's phases
 /// and death complete the level with its rewards.
 public class EnemyTests : LevelTest
 {

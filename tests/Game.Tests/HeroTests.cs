@@ -2,7 +2,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// Job 8: the hero's name, the royal title and the prestige reward screens.
+/// The hero's name, the royal title and the prestige reward screens.
 public class HeroTests : MenuSceneTest
 {
     HeroNameUI hero;

@@ -115,7 +115,7 @@ public abstract class MenuSceneTest : GameTest
     }
 }
 
-/// Job 2: menu navigation, back with Escape, and the quit window.
+/// Menu navigation, back with Escape, and the quit window.
 public class MenuTests : MenuSceneTest
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// Job 17: coins, bags and potions are picked up, chests open and drop, destructibles and statues
+/// Coins, bags and potions are picked up, chests open and drop, destructibles and statues
 /// break and drop, hidden spikes hurt; the epic potion and the Sangreal talent's coins. The level is
 /// built by LevelTest (EnemyTests.cs).
 public class PickupTests : LevelTest

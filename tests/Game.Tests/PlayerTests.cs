@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// Job 15: the player in play: moving and jumping, the sword, the equipped spell, the talents and
+/// The player in play: moving and jumping, the sword, the equipped spell, the talents and
 /// the touch screen's swipes.
 public class PlayerTests : DungeonScene
 {

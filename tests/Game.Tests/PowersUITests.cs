@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// Job 4: the pause screen's spells and talents, the spell shortcut panel and the HUD's spell button.
+/// The pause screen's spells and talents, the spell shortcut panel and the HUD's spell button.
 public class PowersUITests : MenuSceneTest
 {
     InventoryManager inventory;

@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// Job 11: saving locally and to the cloud, the run save and its resume, the save reset.
+/// Saving locally and to the cloud, the run save and its resume, the save reset.
 public class SaveTests : SettingsSaveTest
 {
     [Fact]

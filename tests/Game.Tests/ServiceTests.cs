@@ -5,7 +5,7 @@ using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
-/// Jobs 7 and 21: achievements and the leaderboard through SocialManager and the Play Games
+/// Achievements and the leaderboard through SocialManager and the Play Games
 /// stand-in, rewarded ads through AdManager and the ad stand-in.
 public class ServiceTests : GameTest
 {

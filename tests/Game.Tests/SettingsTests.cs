@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// Jobs 9 and 10: the language, the controls (presets and the custom layout editor), music, sound
+/// The language, the controls (presets and the custom layout editor), music, sound
 /// and the battery saver.
 public class SettingsTests : SettingsSaveTest
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// Job 5: the store's purchases through IAPManager and the billing stand-in, offers shown, restore.
+/// The store's purchases through IAPManager and the billing stand-in, offers shown, restore.
 public class StoreTests : GameTest
 {
     // The card of each StoreItem (by its value) among the store's 27 entries, as FillPrices reads them.

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameParts;
 
-/// Job 19: the tutorial's steps, its end flags and the fake upgrade tree's first run.
+/// The tutorial's steps, its end flags and the fake upgrade tree's first run.
 public class TutorialTests : GameTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// Job 3: upgrading stats with coins or gems on the upgrades screen.
+/// Upgrading stats with coins or gems on the upgrades screen.
 public class UpgradeTests : MenuSceneTest
 {
     UpgradesUI upgrades;

@@ -7,7 +7,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// Jobs 6, 12 and 20: daily missions by the server's day, feedback, room reports, rate us and the
+/// Daily missions by the server's day, feedback, room reports, rate us and the
 /// social links, offers downloaded, with the GameServer stand-in started on a free local port.
 public class WebTests : GameTest
 {
