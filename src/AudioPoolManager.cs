@@ -99,8 +99,7 @@ public class AudioPoolManager : Singleton<AudioPoolManager>
     // ONLY SHOTS
     public void PlayAudio(EnumAudios audio)
     {
-        // The duplicate search result is never used, so the same audio queued twice in a frame
-        // plays twice.
+        // The same audio queued twice in a frame plays once.
         bool encontrado = false;
 
         for (int i = 0; i < _listToPlay.Count && !encontrado; i++)
@@ -108,7 +107,7 @@ public class AudioPoolManager : Singleton<AudioPoolManager>
             if (_listToPlay[i] == audio) encontrado = true;
         }
 
-        _listToPlay.Add(audio);
+        if (!encontrado) _listToPlay.Add(audio);
     }
 
     public void Stop(EnumAudios audio)
@@ -120,8 +119,9 @@ public class AudioPoolManager : Singleton<AudioPoolManager>
 
         int contIndex = pools[audioID].cont;
         // Stop targets the slot before the cursor, which is the one Play used last. When cont is 0
-        // it checks slot 0, not the last slot.
+        // that is the last slot.
         if (contIndex > 0) contIndex--;
+        else contIndex = pools[audioID].poolSize - 1;
 
         // Stop that audio
         if(pools[audioID].pool[contIndex].isPlaying) pools[audioID].pool[contIndex].Stop();
@@ -136,9 +136,10 @@ public class AudioPoolManager : Singleton<AudioPoolManager>
     public bool IsAudioPlaying(EnumAudios audio)
     {
         int audioID = (int)audio;
-        // This reads the slot at the cursor, which is the next one Play will use, not the one it
-        // just played.
+        // This reads the slot that Play used last, as Stop does.
         int contIndex = pools[audioID].cont;
+        if (contIndex > 0) contIndex--;
+        else contIndex = pools[audioID].poolSize - 1;
 
         return pools[audioID].pool[contIndex].isPlaying;
     }

@@ -56,8 +56,7 @@ public class BossEnterAnim : MonoBehaviour
         if(shakeCamera != null)
             shakeCamera.Shake(shakeCameraAmount, timeExitBoss);
 
-        // Here the shake loop is never cancelled when the move ends, so it keeps running after the
-        // exit.
+        // As on entry, the shake loop is cancelled once the move ends.
         LeanTween.moveLocalX(gameObject, shakeXEntryBoss, timeShakeXEntryBoss).setLoopPingPong();
         // EaseInBack first pulls slightly away from the target before moving toward
         // posLocal_Initial.
@@ -66,6 +65,9 @@ public class BossEnterAnim : MonoBehaviour
             if (onCompleted != null) 
             {
                 onCompleted();
+
+                transform.localPosition = posLocal_Initial;
+                LeanTween.cancel(gameObject);
             }
         });
     }

@@ -19,12 +19,12 @@ public class ContentAnimation : MonoBehaviour
         // The layout position is captured before the object is moved away, so it must be read
         // first.
         normalPosition = this.gameObject.transform.localPosition;
-        this.gameObject.transform.localPosition = hidePosition;
         // Scales the hide offset by a 16:9 reference aspect over the current aspect. On a 4:3
-        // screen, 1.7778 / 1.3333 × -1080 gives -1440. This runs once, after the first move, so
-        // the first open starts from the unscaled offset.
+        // screen, 1.7778 / 1.3333 × -1080 gives -1440. This runs once, before the first move, so
+        // the first open starts from the scaled offset.
         float y = (1.7777778f / (Screen.width / (float)Screen.height)) * hidePosition.y; // < Calculo para Responsive layout
         hidePosition.y = y;
+        this.gameObject.transform.localPosition = hidePosition;
     }
 
     void OnEnable()

@@ -173,8 +173,7 @@ public class OnClickAnimation : MonoBehaviour, IPointerUpHandler, IPointerDownHa
 			txtLevel.localScale = newScale;
 			imgFrame.localScale = newScale;
 			imgIcon.localScale = newScale;
-			// The gem is not synced while scaling; it is only reset to one when the tween ends or
-			// the object is disabled.
+			imgGem.localScale = newScale;
 			imgFront.localScale = newScale;
 		}
 

@@ -138,9 +138,6 @@ public class RewardAnimation : MonoBehaviour
 										}
 
 										StartCoroutine(WaitForParticles());
-										// Particles are switched off right away, so the coroutine
-										// finds them inactive and does not wait.
-										rewardParticles.gameObject.SetActive(false);
 									});
 							});
 					});

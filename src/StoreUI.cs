@@ -212,9 +212,9 @@ public class StoreUI : MonoBehaviour
         LeanTween.cancel(pnlItemData);
         if(goldParticles != null)
         {
-            // The particles are switched back on here, while AnimateEntry switches them off after
-            // each card. Both lines need to be kept in step.
-            goldParticles.gameObject.SetActive(true);
+            // The particles are switched off here, as AnimateEntry switches them off after each
+            // card. Both lines need to be kept in step.
+            goldParticles.gameObject.SetActive(false);
         }
     }
 
