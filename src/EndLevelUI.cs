@@ -109,12 +109,12 @@ public class EndLevelUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// This runs on every frame while three or more fingers are down, so FillData repeats, and it
-    /// also repeats AddLevelMedal when the level medal is earned.
+    /// The skip runs once for each showing, however many frames the fingers stay down.
     /// </summary>
     void Update () {
 		/*animación para que cuando te muestran las stats del nivel, puedan tocar con tres dedos y se saltan la animación para la opción de mostrar todo al tiro*/
-        if (Input.touchCount >= 3) {
+        if (Input.touchCount >= 3 && _touchCount == 0) {
+            _touchCount++;
             CancelOpenAnimation();
             FillData();
         }	
@@ -125,10 +125,11 @@ public class EndLevelUI : MonoBehaviour {
     /// be cancelled here on its own object, or it keeps running after a skip.
     /// </summary>
     public void CancelOpenAnimation() {
-        // These calls pass fresh iterator instances rather than the running ones. Only the
-        // StopCoroutine(_lastRoutine) call below stops a coroutine that is actually running.
+        // The first two calls pass fresh iterator instances rather than the running ones, so
+        // StopAllCoroutines is what stops both the powers and the medals routines.
         StopCoroutine(AnimatePowersEntry());
         StopCoroutine(AnimateMedalsEntry());
+        StopAllCoroutines();
         StopCoroutine(_lastRoutine);
 
         LeanTween.cancel(this.gameObject);
@@ -259,15 +260,16 @@ public class EndLevelUI : MonoBehaviour {
         else imgMedalDestruc.overrideSprite = destrucMedalSprites[(int)medal - 1];
         if (medal == MedalType.Gold) numGolds++;
 
-        // The level medal is granted only on an exact match, so gold counts above
-        // medalsForLevelMedal fall through to the slider.
-        if (numGolds == _score.GetScoreData().medalsForLevelMedal) {
+        // The level medal is granted from medalsForLevelMedal golds up. The medal animation may
+        // already have granted it on this showing, and then it shows.
+        if (numGolds >= _score.GetScoreData().medalsForLevelMedal) {
+            bool granted = imgLvlMedal.activeSelf;
             imgLvlMedal.SetActive(true);
             sliderMedal.gameObject.SetActive(false);
 
             // Levels are numbered 1 to 3 within each stage. Example: stage 2, level 1 gives 4.
             int levelNum = level + 3*(stage-1);
-            _stats.AddLevelMedal(levelNum);
+            if (!granted) _stats.AddLevelMedal(levelNum);
         }
         else {
             imgLvlMedal.SetActive(false);
@@ -351,8 +353,7 @@ public class EndLevelUI : MonoBehaviour {
         imgLvlMedal.SetActive(false);
         sliderMedal.gameObject.SetActive(true);
 
-        // _lastRoutine is first set to the powers routine, then replaced by the medals routine. A
-        // skip after that point no longer stops the powers routine.
+        // _lastRoutine is first set to the powers routine, then replaced by the medals routine.
         LeanTween.alphaCanvas(cnvGroup, 1.0f, fadeTime).setOnComplete(() => {
             _lastRoutine = StartCoroutine(AnimatePowersEntry());
             LeanTween.value(txtTimeValue.gameObject, UpdateTimeValue, 0, time, numbersAnimTime);
@@ -492,7 +493,7 @@ public class EndLevelUI : MonoBehaviour {
             LeanTween.value(sliderMedal.gameObject, UpdateMedalValue, sliderMedal.value, valueSlider, numbersAnimTime);
         }
 
-        if (numGolds == _score.GetScoreData().medalsForLevelMedal) {
+        if (numGolds >= _score.GetScoreData().medalsForLevelMedal) {
             sliderMedal.gameObject.SetActive(false);
             imgLvlMedal.SetActive(true);
             imgLvlMedal.transform.localScale = new Vector3(medalScaleInit, medalScaleInit, medalScaleInit);

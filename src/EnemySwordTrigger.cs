@@ -12,8 +12,8 @@ public class EnemySwordTrigger : MonoBehaviour
     void Awake()
     {
         _position = transform.localPosition;
-        // Mirrors X for the flipped pose; z is set from x here, not kept from the original z.
-        _positionFlip = new Vector3(-_position.x, _position.y, _position.x);
+        // Mirrors X for the flipped pose and keeps y and z.
+        _positionFlip = new Vector3(-_position.x, _position.y, _position.z);
         _renderer = GetComponentInParent<SpriteRenderer>();
     }
 

@@ -139,8 +139,8 @@ public class FinalBoss : EnemyManager {
 		_leftHandManager.minTimeMovingHorizontal = _phaseData.minTimeMovingHorizontal;
 		_leftHandManager.maxTimeMovingHorizontal = _phaseData.maxTimeMovingHorizontal;
 
-		// Only the left hand gets repetitions and bigFireDamage; the right hand keeps whatever it
-		// already has.
+		// Only the left hand gets bigFireDamage, as it alone launches the fire; both hands get
+		// repetitions.
 		_leftHandManager.repetitions = _phaseData.repetitions;
 
 		_leftHandManager.timeBeforeCrushing = _phaseData.timeBeforeCrushing;
@@ -186,6 +186,8 @@ public class FinalBoss : EnemyManager {
 
 		_rightHandManager.minTimeMovingHorizontal = _phaseData.minTimeMovingHorizontal;
 		_rightHandManager.maxTimeMovingHorizontal = _phaseData.maxTimeMovingHorizontal;
+
+		_rightHandManager.repetitions = _phaseData.repetitions;
 
 		_rightHandManager.timeBeforeCrushing = _phaseData.timeBeforeCrushing;
 
@@ -332,9 +334,9 @@ public class FinalBoss : EnemyManager {
 		}
 
 		// Fallback when the roll lands on cooldown attacks only; Random.Range with ints excludes
-		// the upper bound, so the last attack in the list is never chosen here.
+		// the upper bound, so any attack in the list can be chosen here.
 		if (attackSelected == -1) {
-			attackSelected = Random.Range(0, _phaseData.attacks.Length - 1);
+			attackSelected = Random.Range(0, _phaseData.attacks.Length);
 			Debug.Log("No hay ataque disponible. Pillar uno sin importar el tiempo de cooldown.");
 		}
 		if (attackSelected != -1) {

@@ -145,8 +145,6 @@ public class GameManager : Singleton<GameManager>
         SaveData aux = SaveManager.Instance.saveData;
 
         aux.ReleaseVersion = SaveManager.Instance.GetIsReleaseVersion();
-        // Every save adds 0.1 to playTime on top of the real play time.
-        playTime += 0.1f;
         aux.PlayTime = playTime;
     }
 

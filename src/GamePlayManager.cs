@@ -53,9 +53,10 @@ public class GamePlayManager : SemiSingleton<GamePlayManager>
         // Si el player no ha jugado al tutorial este Run no cuenta, es solo un game over para poder empezar desde 0
         if (_saveManager.saveData.HasPlayTutorial)
         {
-            // The entry cost applies only when a run starts fresh at stage 1, level 1. entryCost
-            // is the fraction of gold charged, rounded up, and the total is clamped at 0.
-            if ((_numStage == 1 && _numLvl == 1) && !_player.inTesting)
+            // The entry cost applies only when a run starts fresh at stage 1, level 1; a saved run
+            // (a resume, or the boss scene) pays nothing. entryCost is the fraction of gold
+            // charged, rounded up, and the total is clamped at 0.
+            if ((_numStage == 1 && _numLvl == 1) && !_saveManager.saveData.isRunSaved && !_player.inTesting)
             {
                 _saveManager.saveData.Gold -= (Mathf.CeilToInt(_saveManager.saveData.Gold * PlayerManager.Instance.statsTemp.entryCost));
                 if (_saveManager.saveData.Gold < 0) _saveManager.saveData.Gold = 0;

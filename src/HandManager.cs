@@ -688,9 +688,9 @@ public class HandManager : EnemyManager
                     {
                         _finalPos = bossCanonBottom.transform.position + new Vector3(0f, 1.5f, 0f);
                     }
-                    // _currentPos is still the top-cannon position here, which gives the right
-                    // distance since the hand is already standing there.
-                    _timeGoingToCanons = Vector3.Distance(_currentPos, _finalPos) / speedGoingToCanons;
+                    // Measured from the top-cannon stop, where the hand stands now; _currentPos is
+                    // only set to it below.
+                    _timeGoingToCanons = Vector3.Distance(transform.position, _finalPos) / speedGoingToCanons;
                     if (handSide == Hand.LEFT)
                     {
                         // A rotation of 89 or -89 degrees, rather than a full flip, sets the turn

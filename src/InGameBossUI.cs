@@ -144,6 +144,7 @@ public class InGameBossUI : SemiSingleton<InGameBossUI>
             SemiSingleton<StatsManager>.Instance.AddTotalEnemiesKilled();
             SemiSingleton<StatsManager>.Instance.AddTotalChestsOpened();
             SemiSingleton<StatsManager>.Instance.AddTotalObjectsBroken();
+            SemiSingleton<StatsManager>.Instance.AddTotalSpellCast();
             _comingFromPause = false;
 
             SemiSingleton<GamePlayManager>.Instance.isBoosLvl = false;

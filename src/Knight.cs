@@ -80,6 +80,7 @@ public class Knight : HumanoidEnemy
         {
             LookAtPlayer();
             _state = EnemyState.Attack;
+            _attackPhase = AttackPhase.Prepare;
 
             _rb.velocity = new Vector2(0, 0);
 

@@ -371,6 +371,7 @@ public class MapGenerator : SemiSingleton<MapGenerator>
         bool placed = false;
         bool repeated = false;
         List<int> ids = new List<int>();
+        finalRoomId = -1;
 
         int count = 0;
         // The farthest untried node is tried first. Up to 100 rounds are allowed, and each round
@@ -403,7 +404,7 @@ public class MapGenerator : SemiSingleton<MapGenerator>
             }
 
             // Every node has been tried or none has positive distance. No boss room is placed, and
-            // finalRoomId keeps its old value.
+            // finalRoomId stays -1.
             if (finalNode == -1)
             {
                 placed = false;

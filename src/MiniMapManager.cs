@@ -41,8 +41,8 @@ public class MiniMapManager : SemiSingleton<MiniMapManager>
 
     void Update()
     {
-        // The O key reveals every registered room at once.
-        if (Input.GetKeyDown(KeyCode.O))
+        // In debug builds, the O key reveals every registered room at once.
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.O))
         {
             ShowAllMinimap();
         }

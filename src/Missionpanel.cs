@@ -392,7 +392,8 @@ public class MissionPanel : MonoBehaviour {
 			Singleton<SaveManager>.Instance.saveData.Gems += Singleton<MissionManager>.Instance.mission[num].reward;
 			SemiSingleton<StatsManager>.Instance.AddGemsCollected(Singleton<MissionManager>.Instance.mission[num].reward);
 		}
-		SemiSingleton<StatsManager>.Instance.AddMissionsCompleted();
+		// The mission was counted as completed when its objective was crossed.
+		Singleton<SaveManager>.Instance.SaveLocal();
 		
 		getRewards[num].gameObject.SetActive(true);
 		getRewards[num].text = "+ " + Singleton<MissionManager>.Instance.mission[num].reward + " " + ((int)Singleton<MissionManager>.Instance.mission[num].rewardType == 0 ? "<sprite=0>" : "<sprite=1>");

@@ -46,8 +46,9 @@ public class ShaderHitController : MonoBehaviour
 
     public void ActivateHitEffect()
     {
-        // A repeat hit does not restart the countdown.
+        // A repeat hit restarts the countdown.
         _active = true;
+        _currentTime = (timeEffect + timeFreeze);
         _material.SetFloat(_hitId, 1);
     }
 

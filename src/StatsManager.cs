@@ -1128,8 +1128,8 @@ public class StatsManager : SemiSingleton<StatsManager>
 		// Every counter is added except levelsWithMedal, which is replaced by the given array and
 		// so drops medals the run already had.
 		runStats.time += newStats.time;
-		// chestsFound and chestsOpened are not part of this merge, so the run keeps its own values
-		// for them.
+		runStats.chestsFound += newStats.chestsFound;
+		runStats.chestsOpened += newStats.chestsOpened;
 		runStats.enemiesFound += newStats.enemiesFound;
 		runStats.enemiesKilled += newStats.enemiesKilled;
 		runStats.zombiesFound += newStats.zombiesFound;

@@ -10,11 +10,11 @@ public class Talent_DivineBlessing : Talent
     public override void ActivateTalent()
     {
         PlayerManager player = SemiSingleton<PlayerManager>.Instance;
-        // All three increases round up; 100 life at 0.1 gives 10, and a spell cost of 7 at 0.1
-        // gives 1.
+        // Only the life gain rounds up to a whole number; 100 life at 0.1 gives 10. Spell power
+        // and cost are multipliers that rise by their own percentage; a cost of 1 at 0.1 gives 1.1.
         int lifeToIncrease = Mathf.CeilToInt(player.statsTemp.maxLife * lifeIncreasePerc);
-        int spellPowerToIncrease = Mathf.CeilToInt(player.statsTemp.spellPower * spellPowerIncreasePerc);
-        int manaCostToIncrease = Mathf.CeilToInt(player.statsTemp.spellPowerCost * manaCostIncreasePerc);
+        float spellPowerToIncrease = player.statsTemp.spellPower * spellPowerIncreasePerc;
+        float manaCostToIncrease = player.statsTemp.spellPowerCost * manaCostIncreasePerc;
 
         player.statsTemp.maxLife += lifeToIncrease;
         player.statsTemp.spellPower += spellPowerToIncrease;
