@@ -17,6 +17,8 @@ public class BootTests : GameTest
         SaveManager.Instance.saveData.Gold = 123;
         SaveManager.Instance.SaveLocal();
         float playTime = SaveManager.Instance.saveData.PlayTime;
+        // Nothing has been played yet, however many times the boot has saved.
+        Assert.Equal(0f, playTime);
         NoExceptions();
 
         EngineLoop.Reset();

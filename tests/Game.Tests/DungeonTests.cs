@@ -45,13 +45,15 @@ public class DungeonTests : DungeonScene
     }
 
     [Fact]
-    public void AResumedRunTakesItsStageColoursAndItsLastFloorTakesTheBossRoomFromTheSecondBlock()
+    public void AResumedRunPaysNoEntryTakesItsStageColoursAndItsLastFloorTakesTheBossRoomFromTheSecondBlock()
     {
         BuildScene();
         SaveData save = SaveManager.Instance.saveData;
         save.isRunSaved = true;
         save.runData.Stage = 3;
         save.runData.Level = 3;
+        save.Gold = 1000;
+        save.statsPermanents.entryCost = 0.25f;
         SpriteReplacer replacer = Child<SpriteReplacer>(entry.room, "Torch");
         replacer.gameObject.AddComponent<SpriteRenderer>();
         replacer.data = ScriptableObject.CreateInstance<SpriteReplacerData>();
@@ -61,6 +63,26 @@ public class DungeonTests : DungeonScene
         Assert.Equal(new Color(31f / 255f, 7f / 255f, 3f / 255f), mainCamera.backgroundColor);
         Assert.Same(replacer.data.spStages[2], replacer.GetComponent<SpriteRenderer>().sprite);
         Assert.Single(map.GetComponentsInChildren<Room>(true), r => r.name.StartsWith("Last Boss"));
+        // A resumed run has paid its entry already.
+        Assert.Equal(1000, save.Gold);
+        Assert.Equal(0, save.globalStats.DungeonKeysBought);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void FloorsWhereNoBossRoomFitsBuildNoRoomFromTheBossPrefab()
+    {
+        EnterDungeon();
+        int withoutBoss = 0;
+        for (int floor = 0; floor < 400; floor++)
+        {
+            map.GenerateMap();
+            EngineLoop.Step();
+            int bosses = map.GetComponentsInChildren<Room>(true).Count(r => r.name.StartsWith("Boss"));
+            Assert.True(bosses <= 1);
+            if (bosses == 0) withoutBoss++;
+        }
+        Assert.NotEqual(0, withoutBoss);
         NoExceptions();
     }
 

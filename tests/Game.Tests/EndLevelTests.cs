@@ -253,7 +253,7 @@ public class EndLevelTests : GameTest
     }
 
     [Fact]
-    public void FiveGoldMedalsInALevelWinItsLevelMedal()
+    public void FiveGoldMedalsInALevelWinItsLevelMedalOnceThoughASkipFollows()
     {
         BuildRun();
         scoreData.maxTimeForMedal = 60;
@@ -282,6 +282,14 @@ public class EndLevelTests : GameTest
         Assert.Equal(1, stats.GetMedals());
         SaveData save = SaveManager.Instance.saveData;
         Assert.Equal(1, save.globalStats.TimeGoldMedals);
+        Assert.Equal(1, save.globalStats.LevelMedals);
+
+        // A three-finger skip held for three frames grants the medal no more.
+        Input.SetTouches(new Touch(), new Touch(), new Touch());
+        for (int frame = 0; frame < 3; frame++) EngineLoop.Step();
+        Input.SetTouches();
+        Assert.True(end.imgLvlMedal.activeSelf);
+        Assert.Equal(1, stats.GetMedals());
         Assert.Equal(1, save.globalStats.LevelMedals);
         NoExceptions();
     }

@@ -103,6 +103,19 @@ public class PlayerTests : DungeonScene
     }
 
     [Fact]
+    public void DivineBlessingAddsAWholeTenthOfLifeAndATenthToSpellPowerAndItsManaCost()
+    {
+        BuildScene();
+        InventoryManager.Instance.acquiredTalents = new[] { Resources.Load<Talent>("GameData/Powers/DivineBlessing") };
+        EngineLoop.Run(8f);
+        Assert.Equal(110, player.statsTemp.maxLife);
+        Assert.Equal(1.1f, player.statsTemp.spellPower, 3);
+        // Warrior's Strength's 20 mana, 10% dearer.
+        Assert.StartsWith("22 <sprite=5>", ui.btSpellEquiped.GetComponentInChildren<TextMeshProUGUI>().text);
+        NoExceptions();
+    }
+
+    [Fact]
     public void ASwipeUpOpensTheLevelDoorButNotWhileThePauseHasTheTouchScreenOff()
     {
         EnterDungeon();

@@ -13,7 +13,7 @@ using Xunit;
 public class SaveTests : SettingsSaveTest
 {
     [Fact]
-    public void SaveAndQuitReturnsToTheMenuWhichResumesTheRunOnceWithItsPowers()
+    public void SaveAndQuitReturnsToTheMenuWhichResumesTheRunOnceWithItsPowersAndChests()
     {
         GameScene game = StartRun();
         game.player.AddGold(250);
@@ -21,6 +21,8 @@ public class SaveTests : SettingsSaveTest
         game.player.SetMana(3);
         game.gamePlay.SetLvl(2);
         game.player.GetComponent<InventoryManager>().AddTalent(Resources.Load<Talent>("GameData/Powers/TheRunner"));
+        StatsManager.Instance.AddChestsFound();
+        StatsManager.Instance.AddChestsOpened();
 
         game.runSave.SaveAndQuit();
         EngineLoop.Step();
@@ -41,6 +43,7 @@ public class SaveTests : SettingsSaveTest
         Assert.Equal(2, game.gamePlay.GetLvl());
         Power[] powers = game.player.GetComponent<InventoryManager>().GetAllPowers();
         Assert.Equal(new[] { PowerType.Fireball, PowerType.TheRunner }, System.Array.ConvertAll(powers, p => p.type));
+        Assert.Equal((1, 1), (StatsManager.Instance.GetChestsFound(), StatsManager.Instance.GetChestsOpened()));
         Assert.False(SavedFile().isRunSaved);
 
         // Back in play after a revive, the run is not restored again.
@@ -212,6 +215,7 @@ public abstract class SettingsSaveTest : GameTest
     {
         GameScene scene = new GameScene();
         scene.gamePlay = Make<GamePlayManager>();
+        Make<StatsManager>();
         EpicPotion potion = Make<EpicPotion>();
         potion.txtPotions = Make<TextMeshProUGUI>("txtPotions");
         potion.slider = Make<Slider>("sliderPotions");

@@ -208,6 +208,33 @@ public class SettingsTests : SettingsSaveTest
         NoExceptions();
     }
 
+    [Fact]
+    public void ASoundQueuedTwiceInAFramePlaysOnceAndAStopAfterTheCursorWrapsStopsTheSlotThatPlayed()
+    {
+        GameObject sound = new GameObject("Sound");
+        sound.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sounds/Coin");
+        GameObject sounds = new GameObject("AudioPoolManager");
+        sounds.SetActive(false);
+        AudioPoolManager pool = sounds.AddComponent<AudioPoolManager>();
+        pool.autoload = true;
+        GameParts.Set(pool, "pools", System.Array.ConvertAll(System.Enum.GetNames(typeof(EnumAudios)), n => new AudioForPool { name = n, prefab = sound, poolSize = 2 }));
+        sounds.SetActive(true);
+        AudioSource[] coins = Get<AudioForPool[]>(pool, "pools")[(int)EnumAudios.A_Coin].pool;
+
+        pool.PlayAudio(EnumAudios.A_Coin);
+        pool.PlayAudio(EnumAudios.A_Coin);
+        EngineLoop.Step();
+        Assert.Equal((true, false), (coins[0].isPlaying, coins[1].isPlaying));
+
+        // The next sound takes the second slot, and the cursor wraps back to the first.
+        pool.PlayAudio(EnumAudios.A_Coin);
+        EngineLoop.Step();
+        pool.StopAudio(EnumAudios.A_Coin);
+        EngineLoop.Step();
+        Assert.Equal((true, false), (coins[0].isPlaying, coins[1].isPlaying));
+        NoExceptions();
+    }
+
     class EditorScene
     {
         public EditorControlsUI ui;

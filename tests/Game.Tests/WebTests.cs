@@ -102,6 +102,33 @@ public class WebTests : GameTest
     }
 
     [Fact]
+    public void AMissionCountsOnceWhenItsObjectiveIsCrossedAndTheGamesPanelGrantsItsReward()
+    {
+        Boot();
+        MissionObject mission = MissionManager.Instance.mission[0];
+        SaveData save = SaveManager.Instance.saveData;
+        int before = mission.rewardType == RewardType.Coins ? save.Gold : save.Gems;
+        MissionManager.Instance.AddToMission(mission.type, mission.info, mission.objective);
+        MissionManager.Instance.AddToMission(mission.type, mission.info);
+        Assert.Equal(1, save.globalStats.MissionsCompleted);
+
+        // The panel that the game shows after a run plays the reward and grants it.
+        GameObject window = new GameObject("MissionPanel");
+        window.SetActive(false);
+        MissionPanel panel = StoreTests.Wire(window.AddComponent<MissionPanel>(), 3);
+        panel.location = MissionPanelLocation.Game;
+        panel.loadingText.AddComponent<TextMeshProUGUI>();
+        foreach (TextMeshProUGUI text in panel.getRewards) text.gameObject.AddComponent<CanvasGroup>();
+        window.SetActive(true);
+        EngineLoop.Run(2f);
+        SaveData saved = Saved();
+        Assert.True(saved.missionData[0].reward);
+        Assert.Equal(before + mission.reward, mission.rewardType == RewardType.Coins ? saved.Gold : saved.Gems);
+        Assert.Equal(1, saved.globalStats.MissionsCompleted);
+        NoExceptions();
+    }
+
+    [Fact]
     public void WithoutTheServerMissionsShowTheConnectionFailureAndOffersAreEmptied()
     {
         Environment.SetEnvironmentVariable(WWW.ServerSetting, null);
