@@ -260,8 +260,8 @@ public class EndLevelUI : MonoBehaviour {
         else imgMedalDestruc.overrideSprite = destrucMedalSprites[(int)medal - 1];
         if (medal == MedalType.Gold) numGolds++;
 
-        // The level medal is granted from medalsForLevelMedal golds up. The medal animation may
-        // already have granted it on this showing, and then it shows.
+        // The level medal is granted from medalsForLevelMedal golds up. If the medal animation
+        // already granted it on this showing, it is only shown.
         if (numGolds >= _score.GetScoreData().medalsForLevelMedal) {
             bool granted = imgLvlMedal.activeSelf;
             imgLvlMedal.SetActive(true);
