@@ -117,11 +117,7 @@ public class AudioPoolManager : Singleton<AudioPoolManager>
 
         int audioID = (int)audio;
 
-        int contIndex = pools[audioID].cont;
-        // Stop targets the slot before the cursor, which is the one Play used last. When cont is 0
-        // that is the last slot.
-        if (contIndex > 0) contIndex--;
-        else contIndex = pools[audioID].poolSize - 1;
+        int contIndex = LastPlayedSlot(audioID);
 
         // Stop that audio
         if(pools[audioID].pool[contIndex].isPlaying) pools[audioID].pool[contIndex].Stop();
@@ -136,12 +132,21 @@ public class AudioPoolManager : Singleton<AudioPoolManager>
     public bool IsAudioPlaying(EnumAudios audio)
     {
         int audioID = (int)audio;
-        // This reads the slot that Play used last, as Stop does.
+        int contIndex = LastPlayedSlot(audioID);
+
+        return pools[audioID].pool[contIndex].isPlaying;
+    }
+
+    /// <summary>
+    /// The slot before the cursor, which is the one Play used last. When cont is 0 that is the
+    /// last slot.
+    /// </summary>
+    private int LastPlayedSlot(int audioID)
+    {
         int contIndex = pools[audioID].cont;
         if (contIndex > 0) contIndex--;
         else contIndex = pools[audioID].poolSize - 1;
-
-        return pools[audioID].pool[contIndex].isPlaying;
+        return contIndex;
     }
 
     public bool GetIsPoolLoaded()
