@@ -61,6 +61,11 @@ public class AudioManager : Singleton<AudioManager> {
     /// </summary>
     private bool stopMusic, playMusic, stopAmbient, playAmbient;
 
+    /// <summary>
+    /// The LeanTween id of the last StopSong fade, which a later play or resume cancels.
+    /// </summary>
+    private int _stopSongFadeId;
+
 	void Start()
 	{
 		if (nameClips != null)
@@ -70,11 +75,11 @@ public class AudioManager : Singleton<AudioManager> {
 		
 		if (_numMusicClips > 0)
 		{
-			// Assumes two AudioSources: index 0 for ambient and index 1 for music.
-			_listenerMusic = gameObject.GetComponents<AudioSource>()[1];
 			_musicClips = new AudioClip[_numMusicClips];
 		}
 
+		// Assumes two AudioSources: index 0 for ambient and index 1 for music.
+		_listenerMusic = gameObject.GetComponents<AudioSource>()[1];
 		_listenerAmbient = gameObject.GetComponents<AudioSource>()[0];
 
 
@@ -170,7 +175,8 @@ public class AudioManager : Singleton<AudioManager> {
 
     public void PlaySong(EnumMusic music) {
         // The volume starts at 0 and ramps to the song's level over one second after the new clip
-        // plays.
+        // plays. A StopSong fade still running is cancelled, so it cannot stop the new song.
+        LeanTween.cancel(gameObject, _stopSongFadeId);
         stopMusic = true;
         float vol = 1;
         if (music == EnumMusic.MenuMusic) {
@@ -190,9 +196,9 @@ public class AudioManager : Singleton<AudioManager> {
     }
 
     public void StopSong() {
-        LeanTween.value(gameObject, UpdateVolume, _listenerMusic.volume, 0f, 1.0f).setOnComplete(() => {
+        _stopSongFadeId = LeanTween.value(gameObject, UpdateVolume, _listenerMusic.volume, 0f, 1.0f).setOnComplete(() => {
             stopMusic = true;
-        });
+        }).id;
     }
 
     public void PauseSong() {
@@ -209,10 +215,17 @@ public class AudioManager : Singleton<AudioManager> {
     }
 
     public void ResumeSong(bool withFade = true) {
+        // A StopSong fade still running is cancelled, so the song goes on from its current volume.
+        LeanTween.cancel(gameObject, _stopSongFadeId);
         if (!_listenerMusic.isPlaying) {
             EndResumeSong();
-            // StopSong faded the volume to 0, so the song fades back in to its level.
-            LeanTween.value(gameObject, UpdateVolume, 0f, _listenerMusic.clip == gameSong ? gameMusicVolume : menuMusicVolume, 1f);
+        }
+        // StopSong faded the volume towards 0, so the song returns to its level, faded or at once.
+        float vol = _listenerMusic.clip == gameSong ? gameMusicVolume : menuMusicVolume;
+        if (withFade) {
+            LeanTween.value(gameObject, UpdateVolume, _listenerMusic.volume, vol, 1f);
+        } else {
+            UpdateVolume(vol);
         }
     }
 

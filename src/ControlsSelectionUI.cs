@@ -29,11 +29,15 @@ public class ControlsSelectionUI : MonoBehaviour
 
         idSelected = id;
         AudioPoolManager.Instance.PlayAudio(EnumAudios.A_UI_Click);
-        // Ids 0 to 3 copy a preset layout into the save; higher ids keep the existing
-        // controlsData, which holds the custom layout.
+        // Ids 0 to 3 copy a preset layout into the save; higher ids bring back the layout last
+        // applied in the editor, or keep the existing controlsData when none was applied yet.
         if (id <= 3)
         {           
             SaveManager.Instance.saveData.controlsData = GameManager.Instance.defaultControls.customControls[idSelected];
+        }
+        else if (SaveManager.Instance.saveData.customControlsData != null && SaveManager.Instance.saveData.customControlsData.scale != 0)
+        {
+            SaveManager.Instance.saveData.controlsData = SaveManager.Instance.saveData.customControlsData;
         }
 
         SaveManager.Instance.saveData.controlsSelectedID = idSelected;

@@ -70,6 +70,7 @@ public class CustomControlsEditor : MonoBehaviour, IPointerUpHandler, IPointerDo
     {
         ControlsData data = GetControlsData();
         SaveManager.Instance.saveData.controlsData = data;
+        SaveManager.Instance.saveData.customControlsData = data;
         SaveManager.Instance.SaveLocal();
     }
 

@@ -275,12 +275,8 @@ public class RunStatsUI : MonoBehaviour {
     }
 
 	public IEnumerator AnimatePrestige() {
-        int prest = Singleton<SaveManager>.Instance.saveData.Prestige;
-
-        // On a completed boss level the prestige counter is one step ahead, so one tier is
-        // subtracted before the sprite is chosen.
-        if (SemiSingleton<GamePlayManager>.Instance.isBoosLvl && Singleton<GameManager>.Instance.GetState() == State.LevelCompleted)
-            prest--;
+        // Prestige is stored as one higher than the shown tier, as in FillData and the final score.
+        int prest = Singleton<SaveManager>.Instance.saveData.Prestige - 1;
 
         // Capped at 5 so the sprite index and the prestige bonus both stay within range.
         if (prest > 5)

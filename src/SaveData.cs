@@ -71,6 +71,10 @@ public class SaveData
     public bool SoundOn;
     public bool BatterySaverOn;
     public ControlsData controlsData;
+    /// <summary>
+    /// The last layout applied in the controls editor, which the custom scheme brings back.
+    /// </summary>
+    public ControlsData customControlsData;
 
 
     /// <summary>

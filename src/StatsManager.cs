@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 // Stats used in a game. 
@@ -1125,8 +1126,7 @@ public class StatsManager : SemiSingleton<StatsManager>
 	// Copy to the run stats the progress achieved in a battle (it can used when the player becomes dead and the stats are lost)
 	public void SetAllStats(RunStats newStats)
 	{
-		// Every counter is added except levelsWithMedal, which is replaced by the given array and
-		// so drops medals the run already had.
+		// Every counter is added, and the given medal levels follow the ones the run already had.
 		runStats.time += newStats.time;
 		runStats.chestsFound += newStats.chestsFound;
 		runStats.chestsOpened += newStats.chestsOpened;
@@ -1152,7 +1152,6 @@ public class StatsManager : SemiSingleton<StatsManager>
 		runStats.successfulSlashes += newStats.successfulSlashes;
 		runStats.spellsCast += newStats.spellsCast;
 		runStats.totalMedals += newStats.totalMedals;
-		// The array is shared, not copied, so later changes to newStats' array also reach the run.
-		runStats.levelsWithMedal = newStats.levelsWithMedal;
+		runStats.levelsWithMedal = runStats.levelsWithMedal.Concat(newStats.levelsWithMedal).ToArray();
 	}
 }

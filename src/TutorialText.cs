@@ -36,7 +36,7 @@ public class TutorialText : MonoBehaviour
         }
 
         // Sprites start fully transparent, matching the texts set to alpha 0 above.
-        Color white = new Color(255, 255, 255, 0);
+        Color white = new Color(1f, 1f, 1f, 0f);
         if (spriteRenders != null && spriteRenders.Length > 0)
         {
             for (int i = 0; i < spriteRenders.Length; i++)
@@ -102,7 +102,7 @@ public class TutorialText : MonoBehaviour
         // timeFade 0.5 runs at 1.2 per second. txt needs at least one entry here.
         float speed = (destination - txt[0].alpha) / timeFade;
 
-        Color white = new Color(255, 255, 255, 255);
+        Color white = new Color(1f, 1f, 1f, 1f);
         float step = 0.0f;
 
         while (elapsedTime < timeFade)

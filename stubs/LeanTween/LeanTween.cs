@@ -25,6 +25,8 @@ public class LTDescr
 {
     enum Loop { Once, Clamp, PingPong }
 
+    static int lastId;
+
     internal readonly GameObject owner;
     internal System.Action onComplete;
     internal bool removed;
@@ -44,7 +46,11 @@ public class LTDescr
         this.time = time;
         this.begin = begin;
         this.apply = apply;
+        id = ++lastId;
     }
+
+    /// Names this tween to LeanTween.cancel(gameObject, id).
+    public int id { get; }
 
     public LTDescr setDelay(float delay)
     {
@@ -313,6 +319,12 @@ public static class LeanTween
     public static void cancel(GameObject gameObject)
     {
         foreach (LTDescr tween in tweens.FindAll(t => ReferenceEquals(t.owner, gameObject))) Remove(tween);
+    }
+
+    /// Drops the object's tween with this id, if it is still running, without calling onComplete.
+    public static void cancel(GameObject gameObject, int id)
+    {
+        foreach (LTDescr tween in tweens.FindAll(t => ReferenceEquals(t.owner, gameObject) && t.id == id)) Remove(tween);
     }
 
     public static void cancel(RectTransform rectTransform)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -144,6 +145,21 @@ public class EndLevelTests : GameTest
             Assert.StartsWith("250", gold.text);
             screen.SetActive(false);
         }
+        NoExceptions();
+    }
+
+    [Fact]
+    public void OnANormalLevelTheRunStatsAnimateThePrestigeTierAndBonusThatTheScoreCounts()
+    {
+        BuildRun();
+        SaveManager.Instance.saveData.Prestige = 3;
+        scoreData.scoreForPrestige = 100;
+        ui.spritesPrestiges = Enumerable.Range(0, 6).Select(i => Sprite.Create(null, default, default, 1)).ToArray();
+        RunStatsUI runStats = ui.cnvRunStats.GetComponent<RunStatsUI>();
+        ui.cnvRunStats.SetActive(true);
+        EngineLoop.Run(0.3f);
+        Assert.Same(ui.spritesPrestiges[2], runStats.imgPrestige.sprite);
+        Assert.Equal("+200", runStats.txtPlusScore[0].text);
         NoExceptions();
     }
 

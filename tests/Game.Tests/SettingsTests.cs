@@ -69,6 +69,11 @@ public class SettingsTests : SettingsSaveTest
         scene.ui.StopTesting();
         scene.ui.GoBackToMenu();
         EngineLoop.Step();
+        // A preset chosen after the edit leaves the edited layout for the custom scheme.
+        menu.OpenControls();
+        choice.SelectControls(1);
+        choice.SelectControls(4);
+        Assert.Equal(new Vector2(1000, 500), SaveManager.Instance.saveData.controlsData.positions[0]);
 
         Toggle music = BuildToggle("isMusic"), sound = BuildToggle("isSound"), battery = BuildToggle("isBatterySaver");
         EngineLoop.Step();
@@ -204,6 +209,17 @@ public class SettingsTests : SettingsSaveTest
         EngineLoop.Run(1.5f);
         Assert.True(song.isPlaying);
         Assert.Equal(volume, song.volume);
+
+        // Switched back on, or a new song started, while the fade-out runs, the song plays on at its level.
+        music.isOn = false;
+        EngineLoop.Run(0.5f);
+        music.isOn = true;
+        EngineLoop.Run(1.5f);
+        Assert.Equal((true, volume), (song.isPlaying, song.volume));
+        AudioManager.Instance.StopSong();
+        AudioManager.Instance.PlaySong(EnumMusic.MenuMusic);
+        EngineLoop.Run(1.5f);
+        Assert.Equal((true, volume), (song.isPlaying, song.volume));
         Assert.Equal(0f, Mixer("MusicVolume"));
         NoExceptions();
     }

@@ -132,7 +132,7 @@ public class TutorialTests : GameTest
         Assert.Equal(0f, hint.txt[0].alpha);
         EngineLoop.Run(1.5f);
         Assert.Equal(1f, hint.txt[0].alpha);
-        Assert.Equal(1f, hint.spriteRenders[0].color.a);
+        Assert.Equal(Color.white, hint.spriteRenders[0].color);
         EngineLoop.Send(hint.gameObject, "OnTriggerExit2D", player);
         EngineLoop.Run(1f);
         Assert.Equal(0f, hint.txt[0].alpha);
