@@ -62,9 +62,10 @@ public class AudioManager : Singleton<AudioManager> {
     private bool stopMusic, playMusic, stopAmbient, playAmbient;
 
     /// <summary>
-    /// The LeanTween id of the last StopSong fade, which a later play or resume cancels.
+    /// The LeanTween ids of the last StopSong and StopAmbientSound fades, which a later play or
+    /// resume cancels.
     /// </summary>
-    private int _stopSongFadeId;
+    private int _stopSongFadeId, _stopAmbientFadeId;
 
 	void Start()
 	{
@@ -156,6 +157,8 @@ public class AudioManager : Singleton<AudioManager> {
 	}
 
     public void PlayAmbientSound() {
+        // A StopAmbientSound fade still running is cancelled, so it cannot stop the new sound.
+        LeanTween.cancel(gameObject, _stopAmbientFadeId);
         playAmbient = true;
         float volAmbient = ambientVolumme;
         _listenerAmbient.volume = 0;
@@ -168,9 +171,9 @@ public class AudioManager : Singleton<AudioManager> {
 
     public void StopAmbientSound() {
         // The ambient sound is stopped only after the one-second fade to 0 finishes.
-        LeanTween.value(gameObject, UpdateVolumeAmbient, _listenerAmbient.volume, 0f, 1.0f).setOnComplete(() => {
+        _stopAmbientFadeId = LeanTween.value(gameObject, UpdateVolumeAmbient, _listenerAmbient.volume, 0f, 1.0f).setOnComplete(() => {
             stopAmbient = true;
-        });
+        }).id;
     }
 
     public void PlaySong(EnumMusic music) {

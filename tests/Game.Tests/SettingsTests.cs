@@ -218,8 +218,12 @@ public class SettingsTests : SettingsSaveTest
         Assert.Equal((true, volume), (song.isPlaying, song.volume));
         AudioManager.Instance.StopSong();
         AudioManager.Instance.PlaySong(EnumMusic.MenuMusic);
+        AudioManager.Instance.StopAmbientSound();
+        AudioManager.Instance.PlayAmbientSound();
         EngineLoop.Run(1.5f);
         Assert.Equal((true, volume), (song.isPlaying, song.volume));
+        AudioSource ambient = AudioManager.Instance.gameObject.GetComponents<AudioSource>()[0];
+        Assert.Equal((true, AudioManager.Instance.ambientVolumme), (ambient.isPlaying, ambient.volume));
         Assert.Equal(0f, Mixer("MusicVolume"));
         NoExceptions();
     }
